@@ -1,0 +1,66 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using Welririx.CDR;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Security;
+using Welririx.UI.Web.CmdUtil;
+using Welririx.UI.Web.Common;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.CDR.Use
+{
+  /// <summary>
+  /// Page shown when review assignments already exist.
+  /// </summary>
+  public class HasReviewAssignments : Welririx.UI.Web.Controls.Page
+  { // class
+    #region Fields
+    protected System.Web.UI.WebControls.Label Label1;
+    protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
+    protected Welririx.UI.Web.Controls.Button button1;
+    protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+
+    #endregion
+
+    #region Events
+    //***********************************************************************
+    /// <summary>
+    /// Handles the Page's Load event. 
+    /// </summary>
+    //***********************************************************************
+    private void Page_Load(object sender, System.EventArgs e)
+    { // Page_Load
+
+    } // Page_Load
+
+    /// <summary>
+    /// Initializes the page and wires up its events.
+    /// </summary>
+    /// <param name="e">The event arguments.</param>
+    protected override void OnInit(EventArgs e)
+    {
+      InitializeComponent();
+      base.OnInit(e);
+    } // OnInit
+    #endregion
+
+    #region Private Methods
+
+    //***********************************************************************
+    /// <summary>
+    /// Sets up page events.
+    /// </summary>
+    //***********************************************************************
+    private void InitializeComponent()
+    { // InitializeComponent
+      this.HeaderTitle = "Assignments Exist";
+      this.Load += new System.EventHandler(this.Page_Load);
+
+    } // InitializeComponent
+
+    #endregion
+  } // class
+} // namespace
