@@ -11,6 +11,8 @@
 			<wx:GroupBox id="GroupBox1" runat="server" Text="Application Types">
 				<wx:Tree id="trApplicationTypeTree" runat="server" ExpandEvent="ExpandSelectedNode" SelectEvent="DisplayNodeGrid">
 					<wx:TreeNodeWeb id="treeNodePermitSetup" Text="Permit Setup">
+						<wx:MenuCommand id="mcCreateFeeGroup" Text="Create Fee Group" Visible="false" />
+						<wx:MenuCommand id="mcCreateFeeType" Text="Create Fee Type" Visible="false" />
 						<wx:TreeNodeWeb id="treeNodeAppTypes" Text="Application Types" IconUrl="folder" />
 					</wx:TreeNodeWeb>
 				</wx:Tree>

@@ -13,8 +13,8 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.UI.Web.Common
 {
 	/// <summary>
-	/// An open view: its code-behind object, created from the markup's Inherits class with OnInit and Load run,
-	/// and the controls, grids and search layout that its tags declare.
+	/// An open view: its code-behind object is created from the markup's Inherits class with OnInit and Load run;
+	/// its controls, grids and search layout come from its tags.
 	/// </summary>
 	public class View
 	{
@@ -24,7 +24,6 @@ namespace Welririx.UI.Web.Common
 		public string Container { get; private set; }
 		public bool IsModal { get; private set; }
 		public string Title { get; private set; }
-		public object CodeBehind { get; private set; }
 		/// <summary>Control key to the value it starts with; a user control's keys start with its container's id.</summary>
 		public List<KeyValuePair<string, object>> Controls { get; } = new List<KeyValuePair<string, object>>();
 		public List<GridState> Grids { get; } = new List<GridState>();
@@ -50,12 +49,12 @@ namespace Welririx.UI.Web.Common
 			{
 				throw new TypeLoadException("No class " + sClass + " for the view " + Url + ".");
 			}
-			CodeBehind = Activator.CreateInstance(oType.IsAbstract ? Derive(oType) : oType);
+			object oCodeBehind = Activator.CreateInstance(oType.IsAbstract ? Derive(oType) : oType);
 			MethodInfo oInit = typeof(System.Web.UI.Control).GetMethod("OnInit", BindingFlags.Instance | BindingFlags.NonPublic);
 			MethodInfo oLoad = typeof(System.Web.UI.Control).GetMethod("OnLoad", BindingFlags.Instance | BindingFlags.NonPublic);
-			oInit.Invoke(CodeBehind, new object[] { EventArgs.Empty });
-			oLoad.Invoke(CodeBehind, new object[] { EventArgs.Empty });
-			Page oPage = CodeBehind as Page;
+			oInit.Invoke(oCodeBehind, new object[] { EventArgs.Empty });
+			oLoad.Invoke(oCodeBehind, new object[] { EventArgs.Empty });
+			Page oPage = oCodeBehind as Page;
 			Title = oPage == null ? null : oPage.HeaderTitle;
 		}
 
@@ -85,6 +84,7 @@ namespace Welririx.UI.Web.Common
 		{
 			Dictionary<string, string> oGrid = null;
 			List<GridState.ColumnInfo> columns = null;
+			List<KeyValuePair<string, string>> criteria = new List<KeyValuePair<string, string>>();
 			foreach (Match oTag in Regex.Matches(sMarkup, "<(/?)wx:(\\w+)([^>]*?)(/?)>"))
 			{
 				string sName = oTag.Groups[2].Value;
@@ -126,7 +126,7 @@ namespace Welririx.UI.Web.Common
 							Controls.Add(new KeyValuePair<string, object>(sKey, ""));
 							if (sName == "EditBox" && attrs.ContainsKey("Bind"))
 							{
-								CriteriaBinds.Add(new KeyValuePair<string, string>(sKey, attrs["Bind"]));
+								criteria.Add(new KeyValuePair<string, string>(sKey, attrs["Bind"]));
 							}
 						}
 						break;
@@ -134,14 +134,12 @@ namespace Welririx.UI.Web.Common
 			}
 			if (Layout != null)
 			{
-				foreach (KeyValuePair<string, string> oBind in CriteriaBinds)
+				foreach (KeyValuePair<string, string> oBind in criteria)
 				{
 					Layout.Criteria[oBind.Key] = oBind.Value;
 				}
 			}
 		}
-
-		private List<KeyValuePair<string, string>> CriteriaBinds { get; } = new List<KeyValuePair<string, string>>();
 
 		private static string Attr(Dictionary<string, string> attrs, string sName)
 		{
