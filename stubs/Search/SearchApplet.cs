@@ -19,6 +19,12 @@ namespace Welririx.Search
 	{
 		private bool m_bSearchNow;
 
+		/// <summary>The search layout of the applet's newest view that has one.</summary>
+		protected SearchLayout Layout
+		{
+			get { return Views.Select(v => v.Layout).LastOrDefault(l => l != null); }
+		}
+
 		/// <summary>Opens the search view (modal when the applet is a child), searching at once if asked to.</summary>
 		public Result InitView(bool bSearchNow, string sUrl)
 		{
@@ -37,7 +43,7 @@ namespace Welririx.Search
 		/// </summary>
 		public Result PerformSearch()
 		{
-			SearchLayout oLayout = Views.Select(v => v.Layout).LastOrDefault(l => l != null);
+			SearchLayout oLayout = Layout;
 			IBusinessCollection oItems = (IBusinessCollection)NewComponent(oLayout.Collection, CurrentUser);
 			Result result = oItems.Load();
 			if (result.IsSuccess)
@@ -64,8 +70,7 @@ namespace Welririx.Search
 	{
 		public Result OnSelect()
 		{
-			SearchLayout oLayout = Views.Select(v => v.Layout).Last(l => l != null);
-			return ReturnToParent(GetControlValue(oLayout.GridKey));
+			return ReturnToParent(GetControlValue(Layout.GridKey));
 		}
 	}
 }
