@@ -64,9 +64,7 @@ namespace Welririx.CDR.Use.Start
 			switch (words[0])
 			{
 				case "open": return m_Host.Open(Word(1));
-				case "set":
-					m_Host.SetControl(Word(1), Regex.Match(sLine, "^\\s*set\\s+\\S+\\s?(.*)$").Groups[1].Value.Trim());
-					return Result.Success;
+				case "set": return m_Host.SetControl(Word(1), Regex.Match(sLine, "^\\s*set\\s+\\S+\\s?(.*)$").Groups[1].Value.Trim());
 				case "expand": return m_Host.ClickNode(Word(1), Word(2), true, null);
 				case "click": return m_Host.ClickNode(Word(1), Word(2), false, Word(3));
 				case "select": return m_Host.SelectRows(Word(1), words.Skip(2).ToList());

@@ -53,6 +53,8 @@ namespace Welririx.CDR.Use.Tests
 
 			Assert.Contains("| Key=2, Assignment Group=East, Object Model=, Property=, Effective Date=, Expire Date=2998-01-01 |",
 				screen.Run("change gdAssignmentGroup 2 gcGroup=East gcExpireDate=2998-01-01"));
+			Assert.Contains("| Key=2, Assignment Group=East, Object Model=, Property=, Effective Date=, Expire Date= |",
+				screen.Run("change gdAssignmentGroup 2 gcExpireDate="));
 			Assert.Equal("Grid gdAssignmentGroup (2 rows) | Key=1, Assignment Group=North, Object Model=, Property=, Effective Date=2000-01-01, Expire Date="
 				+ " | Key=3, Assignment Group=Old, Object Model=, Property=, Effective Date=, Expire Date=2001-01-01",
 				Screen.Line(screen.Run("delete gdAssignmentGroup 2"), "Grid"));

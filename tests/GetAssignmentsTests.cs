@@ -12,7 +12,7 @@ namespace Welririx.CDR.Use.Tests
 			Screen screen = new Screen().WithAssignments();
 
 			Assert.Contains("Modal Views/GetAssignedReviewers.aspx \"Get Assigned Reviewers\"",
-				screen.Run(Screen.Setup, "click trApplicationTypeTree AGRP*South*100*10 OnGetAssignments"));
+				screen.InSetup("click trApplicationTypeTree AGRP*South*100*10 OnGetAssignments"));
 			string sTree = screen.Run("expand trApplicationTypeTree TCAT_2", "expand trApplicationTypeTree TYPE_10", "expand trApplicationTypeTree REVW_100_10@N");
 			Assert.Contains("> AGRP_North_100_10@N@Y \"North\" [page]", sTree);
 			Assert.Contains("> AGRP_South_100_10@N@N \"South\" [pageunavail]", sTree);
@@ -27,7 +27,7 @@ namespace Welririx.CDR.Use.Tests
 		public void ReviewTypeWithoutAssignmentsCopiesThoseOfAnotherReviewType()
 		{
 			Screen screen = new Screen().WithAssignments();
-			screen.Run(Screen.Setup, "click trApplicationTypeTree REVW_102_11 OnReviewTypeGetAssignments");
+			screen.InSetup("click trApplicationTypeTree REVW_102_11 OnReviewTypeGetAssignments");
 
 			Assert.Contains("> REVW_100_10@Y \"PLN - Plan Review\" [page]", screen.Run("expand trApplicationTypeTree TCAT_2", "expand trApplicationTypeTree TYPE_10"));
 			Assert.Contains("> REVW_102_11@N \"FIR - Fire Review\" [pageunavail]", screen.Run("expand trApplicationTypeTree TCAT_3", "expand trApplicationTypeTree TYPE_11"));
@@ -46,9 +46,9 @@ namespace Welririx.CDR.Use.Tests
 			Screen screen = new Screen().WithAssignments();
 
 			Assert.Contains("Modal Views/HasReviewAssignments.aspx \"Assignments Exist\"",
-				screen.Run(Screen.Setup, "click trApplicationTypeTree REVW_101_10 OnReviewTypeGetAssignments"));
+				screen.InSetup("click trApplicationTypeTree REVW_101_10 OnReviewTypeGetAssignments"));
 			Assert.Contains("Modal Views/GetAssignedReviewers.aspx", screen.Run("fire " + sChoice));
-			screen.Run("click trApplicationTypeTree REVW_100_10@Y", "fire OnSelectSourceAssignments");
+			screen.Run("expand trApplicationTypeTree TCAT_2", "expand trApplicationTypeTree TYPE_10", "click trApplicationTypeTree REVW_100_10@Y", "fire OnSelectSourceAssignments");
 
 			string sGrid = Screen.Line(screen.Run(Screen.Reassignment, m_SEARCH_STR, "fire PerformSearch"), "Grid");
 			Assert.Equal("Grid uccView_gdSearch (2 rows) | " + sFirstRows + ", Type Key=101, Assignment Group=North, Application Type=BLD, Review Type=STR, Reviewer=E2, Assignment Area=A2", sGrid);
@@ -58,7 +58,7 @@ namespace Welririx.CDR.Use.Tests
 		public void CancelCopiesNothing()
 		{
 			Screen screen = new Screen().WithAssignments();
-			screen.Run(Screen.Setup, "click trApplicationTypeTree AGRP*North*101*10 OnGetAssignments");
+			screen.InSetup("click trApplicationTypeTree AGRP*North*101*10 OnGetAssignments");
 
 			string sCancelled = screen.Run("fire OnHasAssignmentsCancelClick");
 

@@ -11,7 +11,7 @@ namespace Welririx.CDR.Use.Tests
 		{
 			Screen screen = new Screen().WithAssignments();
 
-			string sGroup = screen.Run(Screen.Setup, "click trApplicationTypeTree AGRP*North*100*10");
+			string sGroup = screen.InSetup("click trApplicationTypeTree AGRP*North*100*10");
 
 			Assert.Contains("Swap view uccTypes Views/ReviewAssignmentSetupGrid.ascx", sGroup);
 			Assert.Equal("Grid uccTypes_gdAssignmentList (2 rows) | Assignment Key=1, Review Type=PLN, Reviewer=E1, Assignment Area=A1 | Assignment Key=2, Review Type=PLN, Reviewer=E2, Assignment Area=A2",
@@ -23,7 +23,8 @@ namespace Welririx.CDR.Use.Tests
 		public void AddsChangesAndDeletesAssignments()
 		{
 			Screen screen = new Screen();
-			screen.Run(Screen.Groups, "add gdAssignmentGroup gcGroup=North", Screen.Setup, "click trApplicationTypeTree AGRP*North*100*10");
+			screen.Run(Screen.Groups, "add gdAssignmentGroup gcGroup=North");
+			screen.InSetup("click trApplicationTypeTree AGRP*North*100*10");
 
 			string sAdded = screen.Run("add gdAssignmentList gcReviewer=E1 gcAssignmentArea=A1", "add gdAssignmentList gcReviewer=E2 gcAssignmentArea=A2");
 			Assert.Equal("Grid uccTypes_gdAssignmentList (2 rows) | Assignment Key=1, Review Type=PLN, Reviewer=E1, Assignment Area=A1 | Assignment Key=2, Review Type=PLN, Reviewer=E2, Assignment Area=A2",
@@ -42,7 +43,7 @@ namespace Welririx.CDR.Use.Tests
 		public void AreaIsUniqueWithinAReviewTypeAndGroup()
 		{
 			Screen screen = new Screen().WithAssignments();
-			screen.Run(Screen.Setup, "click trApplicationTypeTree AGRP*North*100*10");
+			screen.InSetup("click trApplicationTypeTree AGRP*North*100*10");
 
 			string sAdded = screen.Run("add gdAssignmentList gcReviewer=E4 gcAssignmentArea=A1");
 			Assert.Contains(m_DUPLICATE, sAdded);
@@ -58,7 +59,7 @@ namespace Welririx.CDR.Use.Tests
 		public void ReviewerLookupSetsTheReviewerCell()
 		{
 			Screen screen = new Screen().WithAssignments();
-			screen.Run(Screen.Setup, "click trApplicationTypeTree AGRP*North*100*10");
+			screen.InSetup("click trApplicationTypeTree AGRP*North*100*10");
 
 			Assert.Contains("Modal Views/EmployeePopupID.aspx", screen.Run("fire ReviewerPopupSearch gdAssignmentList!gcReviewer"));
 			Assert.Contains("Set uccTypes_gdAssignmentList!gcReviewer = E77", screen.Run("set ebEmployeeID E77", "fire OnSelect"));

@@ -36,7 +36,7 @@ namespace Welririx.CDR.Use.Tests
 		{
 			Screen screen = new Screen(6536).WithAssignments();
 
-			string sOutput = screen.Run(Screen.Setup, "expand trApplicationTypeTree TYPE_10", "expand trApplicationTypeTree REVW_100_10");
+			string sOutput = screen.InSetup();
 
 			Assert.Contains("> REVW_100_10 \"PLN - Plan Review\" [page]", sOutput);
 			Assert.Contains("> AGRP*North*100*10 \"North\" [page]", sOutput);

@@ -31,6 +31,16 @@ namespace Welririx.CDR.Use.Tests
 			m_Browser = new Browser(new AppletHost(new User("tester", rights.Length == 0 ? new[] { 6536, 6538 } : rights)), m_Out);
 		}
 
+		/// <summary>
+		/// Opens Review Assignment Setup, expands its tree down to the groups of PLN and STR (BLD) and to FIR (RES),
+		/// then runs the lines; returns what the browser printed for them all.
+		/// </summary>
+		public string InSetup(params string[] lines)
+		{
+			string[] path = { "treeNodeAppTypes", "TCAT_2", "TCAT_3", "TYPE_10", "TYPE_11", "REVW_100_10", "REVW_101_10" };
+			return Run(new[] { Setup }.Concat(path.Select(n => "expand trApplicationTypeTree " + n)).Concat(lines).ToArray());
+		}
+
 		/// <summary>Runs the lines; returns what the browser printed for them.</summary>
 		public string Run(params string[] lines)
 		{
@@ -51,9 +61,8 @@ namespace Welririx.CDR.Use.Tests
 			Run(Groups,
 				"add gdAssignmentGroup gcGroup=North gcEffectiveDate=2000-01-01",
 				"add gdAssignmentGroup gcGroup=South gcExpireDate=2999-12-31",
-				"add gdAssignmentGroup gcGroup=Old gcExpireDate=2001-01-01",
-				Setup,
-				"click trApplicationTypeTree AGRP*North*100*10",
+				"add gdAssignmentGroup gcGroup=Old gcExpireDate=2001-01-01");
+			InSetup("click trApplicationTypeTree AGRP*North*100*10",
 				"add gdAssignmentList gcReviewer=E1 gcAssignmentArea=A1",
 				"add gdAssignmentList gcReviewer=E2 gcAssignmentArea=A2",
 				"click trApplicationTypeTree AGRP*North*101*10",

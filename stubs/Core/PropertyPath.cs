@@ -24,7 +24,7 @@ namespace Welririx.Utilities
 			return oItem;
 		}
 
-		/// <summary>Sets the last property of the path to the text, converted to its type.</summary>
+		/// <summary>Sets the last property of the path to the text, converted to its type; "" is the type's empty value.</summary>
 		public static void SetValue(object oItem, string sPath, string sValue)
 		{
 			int nDot = sPath.LastIndexOf('.');
@@ -33,7 +33,8 @@ namespace Welririx.Utilities
 				oItem = GetValue(oItem, sPath.Substring(0, nDot));
 			}
 			PropertyInfo oProperty = Find(oItem.GetType(), sPath.Substring(nDot + 1));
-			oProperty.SetValue(oItem, Convert.ChangeType(sValue, oProperty.PropertyType, CultureInfo.InvariantCulture), null);
+			Type oType = oProperty.PropertyType;
+			oProperty.SetValue(oItem, sValue.Length == 0 && oType.IsValueType ? Activator.CreateInstance(oType) : Convert.ChangeType(sValue, oType, CultureInfo.InvariantCulture), null);
 		}
 
 		/// <summary>The text shown for a value: dates as yyyy-MM-dd, the empty date and null as "".</summary>

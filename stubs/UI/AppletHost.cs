@@ -34,9 +34,16 @@ namespace Welririx.UI.Web.Common
 		public Hashtable Session { get; private set; }
 		public VisualApplet Active { get { return m_Applets.LastOrDefault(); } }
 
+		/// <summary>Queues the command; a node that it adds to a tree of the top applet is shown there from now on.</summary>
 		public void AddCommand(Command oCommand)
 		{
 			m_Commands.Add(oCommand);
+			CmdAddTreeNode oAdd = oCommand as CmdAddTreeNode;
+			if (oAdd != null)
+			{
+				TreeSelectionState oTree = (TreeSelectionState)Active.VContext.ControlValues[oAdd.Tree];
+				oTree.Nodes[oAdd.Node.Id] = oAdd.Node.ContextMenu.Select(m => m.Event).ToList();
+			}
 		}
 
 		/// <summary>The commands queued since the last call.</summary>
@@ -64,24 +71,35 @@ namespace Welririx.UI.Web.Common
 			});
 		}
 
-		/// <summary>Raises the event on the top applet, from the control if one is named.</summary>
+		/// <summary>Raises the event on the top applet, from the control if one is named; a control taking input must offer it.</summary>
 		public Result Fire(string sEvent, string sControl)
 		{
-			return Request(() => Active.Raise(sEvent, sControl == null ? null : ControlKey(sControl)));
+			string sKey = sControl == null ? null : ControlKey(sControl);
+			if (!InputViews.SelectMany(v => v.Events).Any(e => e.Value == sEvent && (sKey == null || e.Key == sKey)))
+			{
+				return Result.Failure(404, "No control " + (sControl == null ? "" : sControl + " ") + "offers the event " + sEvent + ".");
+			}
+			return Request(() => Active.Raise(sEvent, sKey));
 		}
 
 		/// <summary>Sets a control's text, as the browser posts it with the next request.</summary>
-		public void SetControl(string sControl, string sValue)
+		public Result SetControl(string sControl, string sValue)
 		{
 			Active.VContext.ControlValues[ControlKey(sControl)] = sValue;
+			return Result.Success;
 		}
 
-		/// <summary>Acts on a tree node: expands or selects it, or raises the event of its context menu.</summary>
+		/// <summary>Acts on a node that the tree has shown: expands or selects it, or raises the event of its context menu.</summary>
 		public Result ClickNode(string sTree, string sNode, bool bExpand, string sEvent)
 		{
 			TreeSelectionState oState = (TreeSelectionState)Control(sTree);
+			List<string> menu;
+			if (!oState.Nodes.TryGetValue(sNode, out menu) || (sEvent != null && !menu.Contains(sEvent)))
+			{
+				return Result.Failure(404, sTree + " shows no node " + sNode + (sEvent == null ? "" : " with the menu entry " + sEvent) + ".");
+			}
 			oState.ActionNodeId = sNode;
-			return Fire(sEvent ?? (bExpand ? oState.ExpandEvent : oState.SelectEvent), sTree);
+			return Request(() => Active.Raise(sEvent ?? (bExpand ? oState.ExpandEvent : oState.SelectEvent), ControlKey(sTree)));
 		}
 
 		/// <summary>Selects the rows of those keys; a grid with a select event raises it.</summary>
@@ -102,6 +120,11 @@ namespace Welririx.UI.Web.Common
 		public Result AddRow(string sGrid, IDictionary<string, string> values)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
+			Result result = CheckReadOnly(oGrid, values);
+			if (result.HasFailed)
+			{
+				return result;
+			}
 			oGrid.AddedRows.Add(oGrid.NewRow(values));
 			return EditGrid(oGrid);
 		}
@@ -111,9 +134,10 @@ namespace Welririx.UI.Web.Common
 		{
 			GridState oGrid = (GridState)Control(sGrid);
 			GridState.GridRow oRow = oGrid.Rows.FirstOrDefault(r => r.Key == sKey);
-			if (oRow == null)
+			Result result = oRow == null ? Result.Failure(404, "No row " + sKey + " in " + oGrid.Id + ".") : CheckReadOnly(oGrid, values);
+			if (result.HasFailed)
 			{
-				return Result.Failure(404, "No row " + sKey + " in " + oGrid.Id + ".");
+				return result;
 			}
 			Dictionary<string, string> cells = oRow.Cells.Cast<GridState.GridCell>().ToDictionary(c => c.Column.Id, c => Converter.CastToString(c.Value));
 			foreach (KeyValuePair<string, string> oValue in values)
@@ -127,8 +151,19 @@ namespace Welririx.UI.Web.Common
 		public Result DeleteRow(string sGrid, string sKey)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
+			if (oGrid.Rows.All(r => r.Key != sKey))
+			{
+				return Result.Failure(404, "No row " + sKey + " in " + oGrid.Id + ".");
+			}
 			oGrid.DeletedKeys.Add(sKey);
 			return EditGrid(oGrid);
+		}
+
+		/// <summary>A failure when the values type into a read-only column of the grid.</summary>
+		private static Result CheckReadOnly(GridState oGrid, IDictionary<string, string> values)
+		{
+			GridState.ColumnInfo oColumn = oGrid.Columns.FirstOrDefault(c => c.ReadOnly && values.ContainsKey(c.Id));
+			return oColumn == null ? Result.Success : Result.Failure(403, "The column " + oColumn.Id + " of " + oGrid.Id + " is read-only.");
 		}
 
 		private Result EditGrid(GridState oGrid)
@@ -165,8 +200,18 @@ namespace Welririx.UI.Web.Common
 			return result;
 		}
 
+		/// <summary>The views that take input: the top applet's modal view while one is open, else all its views.</summary>
+		private IEnumerable<View> InputViews
+		{
+			get
+			{
+				View oModal = Active.Views.LastOrDefault(v => v.IsModal);
+				return oModal == null ? Active.Views : new List<View> { oModal };
+			}
+		}
+
 		/// <summary>
-		/// The key of a control of the top applet: the name itself, or the key that ends with it;
+		/// The key of a control of the views taking input: the name itself, or the key that ends with it;
 		/// a grid's column, "grid!column", keeps its column.
 		/// </summary>
 		private string ControlKey(string sName)
@@ -176,18 +221,18 @@ namespace Welririx.UI.Web.Common
 			{
 				return ControlKey(sName.Substring(0, nColumn)) + sName.Substring(nColumn);
 			}
-			IEnumerable<string> keys = Active.VContext.ControlValues.Keys.Cast<string>();
-			return keys.FirstOrDefault(k => k == sName) ?? keys.FirstOrDefault(k => k.EndsWith("_" + sName)) ?? sName;
+			List<string> keys = InputViews.SelectMany(v => v.Controls).Select(c => c.Key).ToList();
+			string sKey = keys.FirstOrDefault(k => k == sName) ?? keys.FirstOrDefault(k => k.EndsWith("_" + sName));
+			if (sKey == null)
+			{
+				throw new ArgumentException("No control " + sName + " takes input.");
+			}
+			return sKey;
 		}
 
 		private object Control(string sName)
 		{
-			object oValue = Active.VContext.ControlValues[ControlKey(sName)];
-			if (oValue == null)
-			{
-				throw new ArgumentException("No control " + sName + " is open.");
-			}
-			return oValue;
+			return Active.VContext.ControlValues[ControlKey(sName)];
 		}
 		#endregion
 

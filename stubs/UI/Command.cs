@@ -34,6 +34,9 @@ namespace Welririx.UI.Web.Controls
 			m_sTree = sTree; m_sParent = sParent; m_Node = oNode; m_bExpandable = bExpandable;
 		}
 
+		public string Tree { get { return m_sTree; } }
+		public TreeNodeWeb Node { get { return m_Node; } }
+
 		public override string ToString()
 		{
 			string sMenu = string.Join(", ", m_Node.ContextMenu.Select(m => m.Text + " -> " + m.Event));

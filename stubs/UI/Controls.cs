@@ -59,6 +59,8 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		public string ActionNodeId { get; set; }
+		/// <summary>The nodes that the tree has shown, each with the events of its context menu.</summary>
+		public Dictionary<string, List<string>> Nodes { get; } = new Dictionary<string, List<string>>();
 		public string ExpandEvent { get; private set; }
 		public string SelectEvent { get; private set; }
 	}

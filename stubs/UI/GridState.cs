@@ -18,6 +18,8 @@ namespace Welririx.UI.Web.Controls
 			public string DisplayName { get; set; }
 			/// <summary>The property path of the item that the column shows.</summary>
 			public string Bind { get; set; }
+			/// <summary>The user cannot type into the column.</summary>
+			public bool ReadOnly { get; set; }
 		}
 
 		public class GridCell

@@ -27,6 +27,8 @@ namespace Welririx.UI.Web.Common
 		/// <summary>Control key to the value it starts with; a user control's keys start with its container's id.</summary>
 		public List<KeyValuePair<string, object>> Controls { get; } = new List<KeyValuePair<string, object>>();
 		public List<GridState> Grids { get; } = new List<GridState>();
+		/// <summary>Control key to an event that the control offers the user; "grid!column" for a grid column's lookup.</summary>
+		public List<KeyValuePair<string, string>> Events { get; } = new List<KeyValuePair<string, string>>();
 		public SearchLayout Layout { get; private set; }
 		public VisualApplet Owner { get; internal set; }
 
@@ -79,10 +81,12 @@ namespace Welririx.UI.Web.Common
 		/// <summary>
 		/// Each wx: tag with an id is a control; GridColumn tags belong to the Grid around them.
 		/// Trees, grids and edit boxes start empty; EditBox tags with a Bind are the search criteria.
+		/// A tree has shown the TreeNodeWeb tags in it; a search layout offers the search window's PerformSearch.
 		/// </summary>
 		private void ReadTags(string sMarkup, string sPrefix)
 		{
 			Dictionary<string, string> oGrid = null;
+			TreeSelectionState oTree = null;
 			List<GridState.ColumnInfo> columns = null;
 			List<KeyValuePair<string, string>> criteria = new List<KeyValuePair<string, string>>();
 			foreach (Match oTag in Regex.Matches(sMarkup, "<(/?)wx:(\\w+)([^>]*?)(/?)>"))
@@ -99,6 +103,7 @@ namespace Welririx.UI.Web.Common
 						GridState oState = new GridState(sPrefix + oGrid["id"], Attr(oGrid, "Bind"), Attr(oGrid, "ItemMoniker"), Attr(oGrid, "KeyColumn"), Attr(oGrid, "SelectEvent"), columns);
 						Grids.Add(oState);
 						Controls.Add(new KeyValuePair<string, object>(oState.Id, oState));
+						Offer(oState.Id, oState.SelectEvent);
 						oGrid = null;
 					}
 					if (oTag.Groups[1].Value == "/") continue;
@@ -110,20 +115,28 @@ namespace Welririx.UI.Web.Common
 						columns = new List<GridState.ColumnInfo>();
 						break;
 					case "GridColumn":
-						columns.Add(new GridState.ColumnInfo { Id = sId, DisplayName = Attr(attrs, "DisplayName"), Bind = Attr(attrs, "Bind") });
+						columns.Add(new GridState.ColumnInfo { Id = sId, DisplayName = Attr(attrs, "DisplayName"), Bind = Attr(attrs, "Bind"), ReadOnly = Attr(attrs, "ReadOnly") == "true" });
+						Offer(sPrefix + oGrid["id"] + "!" + sId, Attr(attrs, "LookupEvent"));
 						break;
 					case "Tree":
-						Controls.Add(new KeyValuePair<string, object>(sKey, new TreeSelectionState(Attr(attrs, "ExpandEvent"), Attr(attrs, "SelectEvent"))));
+						oTree = new TreeSelectionState(Attr(attrs, "ExpandEvent"), Attr(attrs, "SelectEvent"));
+						Controls.Add(new KeyValuePair<string, object>(sKey, oTree));
+						Offer(sKey, oTree.ExpandEvent);
+						Offer(sKey, oTree.SelectEvent);
 						break;
 					case "SearchGridLayout":
 						Layout = new SearchLayout(Attr(attrs, "Collection"), sPrefix + Attr(attrs, "Grid"));
+						Offer(sKey, "PerformSearch");
 						break;
 					case "TreeNodeWeb":
+						oTree.Nodes[sId] = new List<string>();
 						break;
 					default:
 						if (sId != null)
 						{
 							Controls.Add(new KeyValuePair<string, object>(sKey, ""));
+							Offer(sKey, Attr(attrs, "Event"));
+							Offer(sKey, Attr(attrs, "LookupEvent"));
 							if (sName == "EditBox" && attrs.ContainsKey("Bind"))
 							{
 								criteria.Add(new KeyValuePair<string, string>(sKey, attrs["Bind"]));
@@ -138,6 +151,14 @@ namespace Welririx.UI.Web.Common
 				{
 					Layout.Criteria[oBind.Key] = oBind.Value;
 				}
+			}
+		}
+
+		private void Offer(string sKey, string sEvent)
+		{
+			if (sEvent != null)
+			{
+				Events.Add(new KeyValuePair<string, string>(sKey, sEvent));
 			}
 		}
 

@@ -216,7 +216,7 @@ namespace Welririx.UI.Web
 			foreach (GridState.GridCell oCell in oRow.Cells)
 			{
 				string sText = Converter.CastToString(oCell.Value);
-				if (oCell.Column != oKeyColumn && !string.IsNullOrEmpty(oCell.Column.Bind) && sText.Length > 0)
+				if (oCell.Column != oKeyColumn && !oCell.Column.ReadOnly && !string.IsNullOrEmpty(oCell.Column.Bind))
 				{
 					PropertyPath.SetValue(oItem, oCell.Column.Bind, sText);
 				}
