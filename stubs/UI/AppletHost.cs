@@ -92,24 +92,25 @@ namespace Welririx.UI.Web.Common
 		/// <summary>Acts on a node that the tree has shown: expands or selects it, or raises the event of its context menu.</summary>
 		public Result ClickNode(string sTree, string sNode, bool bExpand, string sEvent)
 		{
-			TreeSelectionState oState = (TreeSelectionState)Control(sTree);
+			string sKey = ControlKey(sTree);
+			TreeSelectionState oState = (TreeSelectionState)Active.VContext.ControlValues[sKey];
 			List<string> menu;
 			if (!oState.Nodes.TryGetValue(sNode, out menu) || (sEvent != null && !menu.Contains(sEvent)))
 			{
 				return Result.Failure(404, sTree + " shows no node " + sNode + (sEvent == null ? "" : " with the menu entry " + sEvent) + ".");
 			}
 			oState.ActionNodeId = sNode;
-			return Request(() => Active.Raise(sEvent ?? (bExpand ? oState.ExpandEvent : oState.SelectEvent), ControlKey(sTree)));
+			return Request(() => Active.Raise(sEvent ?? (bExpand ? oState.ExpandEvent : oState.SelectEvent), sKey));
 		}
 
 		/// <summary>Selects the rows of those keys; a grid with a select event raises it.</summary>
 		public Result SelectRows(string sGrid, IList<string> keys)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
-			string sMissing = keys.FirstOrDefault(k => oGrid.Rows.All(r => r.Key != k));
-			if (sMissing != null)
+			Result result = CheckRows(oGrid, keys);
+			if (result.HasFailed)
 			{
-				return Result.Failure(404, "No row " + sMissing + " in " + oGrid.Id + ".");
+				return result;
 			}
 			oGrid.SelectedRows.Clear();
 			oGrid.SelectedRows.AddRange(oGrid.Rows.Where(r => keys.Contains(r.Key)));
@@ -133,12 +134,12 @@ namespace Welririx.UI.Web.Common
 		public Result ChangeRow(string sGrid, string sKey, IDictionary<string, string> values)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
-			GridState.GridRow oRow = oGrid.Rows.FirstOrDefault(r => r.Key == sKey);
-			Result result = oRow == null ? Result.Failure(404, "No row " + sKey + " in " + oGrid.Id + ".") : CheckReadOnly(oGrid, values);
+			Result result = CheckRows(oGrid, new[] { sKey }) + CheckReadOnly(oGrid, values);
 			if (result.HasFailed)
 			{
 				return result;
 			}
+			GridState.GridRow oRow = oGrid.Rows.First(r => r.Key == sKey);
 			Dictionary<string, string> cells = oRow.Cells.Cast<GridState.GridCell>().ToDictionary(c => c.Column.Id, c => Converter.CastToString(c.Value));
 			foreach (KeyValuePair<string, string> oValue in values)
 			{
@@ -151,12 +152,20 @@ namespace Welririx.UI.Web.Common
 		public Result DeleteRow(string sGrid, string sKey)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
-			if (oGrid.Rows.All(r => r.Key != sKey))
+			Result result = CheckRows(oGrid, new[] { sKey });
+			if (result.HasFailed)
 			{
-				return Result.Failure(404, "No row " + sKey + " in " + oGrid.Id + ".");
+				return result;
 			}
 			oGrid.DeletedKeys.Add(sKey);
 			return EditGrid(oGrid);
+		}
+
+		/// <summary>A failure naming the first key that no shown row of the grid has.</summary>
+		private static Result CheckRows(GridState oGrid, IEnumerable<string> keys)
+		{
+			string sMissing = keys.FirstOrDefault(k => oGrid.Rows.All(r => r.Key != k));
+			return sMissing == null ? Result.Success : Result.Failure(404, "No row " + sMissing + " in " + oGrid.Id + ".");
 		}
 
 		/// <summary>A failure when the values type into a read-only column of the grid.</summary>
