@@ -28,8 +28,8 @@ namespace Welririx.CDR.Use.Start
 		/// <summary>
 		/// Runs one line:
 		/// open MONIKER | set CONTROL TEXT | expand TREE NODE | click TREE NODE [EVENT] | select GRID KEY... |
-		/// add GRID COLUMN=VALUE... | change GRID KEY COLUMN=VALUE... | delete GRID KEY | fire EVENT [CONTROL].
-		/// A value with spaces goes in double quotes; lines starting with # are comments.
+		/// add GRID COLUMN=VALUE... [+ COLUMN=VALUE...] | change GRID KEY COLUMN=VALUE... | delete GRID KEY... | fire EVENT [CONTROL].
+		/// A value with spaces goes in double quotes; " + " starts another added row; lines starting with # are comments.
 		/// </summary>
 		public void Run(string sLine)
 		{
@@ -68,9 +68,9 @@ namespace Welririx.CDR.Use.Start
 				case "expand": return m_Host.ClickNode(Word(1), Word(2), true, null);
 				case "click": return m_Host.ClickNode(Word(1), Word(2), false, Word(3));
 				case "select": return m_Host.SelectRows(Word(1), words.Skip(2).ToList());
-				case "add": return m_Host.AddRow(Word(1), Values(sLine));
+				case "add": return m_Host.AddRows(Word(1), Regex.Split(sLine, " \\+ ").Select(Values).ToList());
 				case "change": return m_Host.ChangeRow(Word(1), Word(2), Values(sLine));
-				case "delete": return m_Host.DeleteRow(Word(1), Word(2));
+				case "delete": return m_Host.DeleteRows(Word(1), words.Skip(2).ToList());
 				case "fire": return m_Host.Fire(Word(1), Word(2));
 				default: return Result.Failure(400, "Unknown action " + words[0] + ".");
 			}

@@ -30,6 +30,7 @@ namespace Welririx.CDR.Use.Tests
 			Assert.Contains("Invalid gdAssignmentGroup!gcGroup: The assignment group name already exists.", sAdded);
 			Assert.DoesNotContain("Grid", sAdded);
 			Assert.Contains("Invalid gdAssignmentGroup!gcGroup: The assignment group name already exists.", screen.Run("change gdAssignmentGroup 2 gcGroup=North"));
+			Assert.Contains("Invalid gdAssignmentGroup!gcGroup: The assignment group name already exists.", screen.Run("add gdAssignmentGroup gcGroup=East + gcGroup=North"));
 			Assert.Contains("(2 rows) | Key=1, Assignment Group=North", screen.Run(Screen.Groups));
 		}
 
@@ -43,6 +44,8 @@ namespace Welririx.CDR.Use.Tests
 			string sDeleted = screen.Run("delete gdAssignmentGroup 1");
 			Assert.Contains("Message: " + m_IN_USE, sDeleted);
 			Assert.Contains("(3 rows) | Key=1, Assignment Group=North, Object Model=, Property=, Effective Date=2000-01-01, Expire Date= |", sDeleted);
+			Assert.Contains("Message: " + m_IN_USE, screen.Run("delete gdAssignmentGroup 2 1"));
+			Assert.Contains("Grid gdAssignmentGroup (3 rows)", screen.Run(Screen.Groups));
 		}
 
 		[Fact]

@@ -857,6 +857,10 @@ namespace Welririx.CDR.Use
                                         { // if
                                             res = Errors.NewResult(Errors.ERR_SOURCE_ASSIGNMENT_COPY);
                                         } // if
+                                        if (!res.IsSuccess)
+                                        { // if
+                                            break;
+                                        } // if
                                     } // foreach
                                 } // if
                                 else if (objUseReviewAssignmentSelect == null)

@@ -370,12 +370,14 @@ namespace Welririx.CDR.Use
 							if (bFlag)
 								break;
 						}
+						else
+							break;
 					}
-					if (!bFlag)
+					if (result.IsSuccess && !bFlag)
 					{
 						result = CloseModalView("UpdateReviewAssignment", sAssignArea);  
 					}
-					else
+					else if (bFlag)
 					{
 						String sMsg = "The assignment area has been assigned to another record.";
                         OpenMessageBox(sMsg);

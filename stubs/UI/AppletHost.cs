@@ -118,15 +118,16 @@ namespace Welririx.UI.Web.Common
 			return oGrid.SelectEvent == null ? Result.Success : Fire(oGrid.SelectEvent, sGrid);
 		}
 
-		public Result AddRow(string sGrid, IDictionary<string, string> values)
+		/// <summary>Adds a row for each set of values, all in one request.</summary>
+		public Result AddRows(string sGrid, IList<Dictionary<string, string>> rows)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
-			Result result = CheckReadOnly(oGrid, values);
+			Result result = rows.Aggregate(Result.Success, (r, values) => r + CheckReadOnly(oGrid, values));
 			if (result.HasFailed)
 			{
 				return result;
 			}
-			oGrid.AddedRows.Add(oGrid.NewRow(values));
+			oGrid.AddedRows.AddRange(rows.Select(values => oGrid.NewRow(values)));
 			return EditGrid(oGrid);
 		}
 
@@ -149,15 +150,16 @@ namespace Welririx.UI.Web.Common
 			return EditGrid(oGrid);
 		}
 
-		public Result DeleteRow(string sGrid, string sKey)
+		/// <summary>Deletes the shown rows of those keys, all in one request.</summary>
+		public Result DeleteRows(string sGrid, IList<string> keys)
 		{
 			GridState oGrid = (GridState)Control(sGrid);
-			Result result = CheckRows(oGrid, new[] { sKey });
+			Result result = CheckRows(oGrid, keys);
 			if (result.HasFailed)
 			{
 				return result;
 			}
-			oGrid.DeletedKeys.Add(sKey);
+			oGrid.DeletedKeys.AddRange(keys);
 			return EditGrid(oGrid);
 		}
 

@@ -165,6 +165,12 @@ namespace Welririx.CDR.Use
                 if (oAssignmentGroup != null)
                 {
                     oResult = oAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
+                    // The base add saves every added row, so each one is checked
+                    while (oResult.IsSuccess && !bExists && oEnum.MoveNext())
+                    {
+                        sGroup = ((GridState.GridRow)oEnum.Current).Cells["gcGroup"].Value.ToString();
+                        oResult = oAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
+                    }
                     if (oResult.IsSuccess)
                     {
                         if (bExists)
@@ -200,30 +206,33 @@ namespace Welririx.CDR.Use
                 string sGroup = "";
 
                 IEnumerator oEnum = grid.UpdatedRows.GetEnumerator();
-                oEnum.MoveNext();
-                GridState.GridRow oRow = (GridState.GridRow)oEnum.Current;
-                key = Converter.CastToInt(oRow.Cells["gcAGKey"].Value.ToString());
-                sGroup = oRow.Cells["gcGroup"].Value.ToString();
+                // The base update saves every changed row, so each one is checked
+                while (oResult.IsSuccess && !bExists && !bAssgInUsed && oEnum.MoveNext())
+                {
+                    GridState.GridRow oRow = (GridState.GridRow)oEnum.Current;
+                    key = Converter.CastToInt(oRow.Cells["gcAGKey"].Value.ToString());
+                    sGroup = oRow.Cells["gcGroup"].Value.ToString();
 
-                IUseReviewAssignmentGroup oIUseReviewAssignmentGroup = (IUseReviewAssignmentGroup)NewComponent(m_Moniker_AssignmentGroup, CurrentUser);
-                if (oIUseReviewAssignmentGroup != null)
-                {
-                    oIUseReviewAssignmentGroup.AssignmentGroupKey = key;
-                    oResult = oIUseReviewAssignmentGroup.LoadByKey();
-                }
-                if(oResult.IsSuccess && oResult.Code != Result.NoDataFound.Code)
-                {
-                    IUseReviewAssignment oIUseReviewAssignment = (IUseReviewAssignment)NewComponent(m_Moniker_Assignment, CurrentUser);
-                    if(oIUseReviewAssignment != null)
+                    IUseReviewAssignmentGroup oIUseReviewAssignmentGroup = (IUseReviewAssignmentGroup)NewComponent(m_Moniker_AssignmentGroup, CurrentUser);
+                    if (oIUseReviewAssignmentGroup != null)
                     {
-                        if(oIUseReviewAssignmentGroup.AssignmentGroup != sGroup)
+                        oIUseReviewAssignmentGroup.AssignmentGroupKey = key;
+                        oResult = oIUseReviewAssignmentGroup.LoadByKey();
+                    }
+                    if(oResult.IsSuccess && oResult.Code != Result.NoDataFound.Code)
+                    {
+                        IUseReviewAssignment oIUseReviewAssignment = (IUseReviewAssignment)NewComponent(m_Moniker_Assignment, CurrentUser);
+                        if(oIUseReviewAssignment != null)
                         {
-                            oResult = oIUseReviewAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
-                        }
+                            if(oIUseReviewAssignmentGroup.AssignmentGroup != sGroup)
+                            {
+                                oResult = oIUseReviewAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
+                            }
 
-                        if (oResult.IsSuccess && !bExists)
-                        {
-                            oResult = oIUseReviewAssignment.CheckAssignmentGroupInUsed(oIUseReviewAssignmentGroup.AssignmentGroupKey, ref bAssgInUsed);
+                            if (oResult.IsSuccess && !bExists)
+                            {
+                                oResult = oIUseReviewAssignment.CheckAssignmentGroupInUsed(oIUseReviewAssignmentGroup.AssignmentGroupKey, ref bAssgInUsed);
+                            }
                         }
                     }
                 }
@@ -279,6 +288,11 @@ namespace Welririx.CDR.Use
                     if (oIUseReviewAssignment != null)
                     {
                         oResult = oIUseReviewAssignment.CheckAssignmentGroupInUsed(oIUseReviewAssignmentGroup.AssignmentGroupKey, ref bAssgInUsed);
+                        // The base delete removes every deleted key, so each one is checked
+                        for (int i = 1; oResult.IsSuccess && !bAssgInUsed && i < grid.DeletedKeys.Count; i++)
+                        {
+                            oResult = oIUseReviewAssignment.CheckAssignmentGroupInUsed(Converter.CastToInt(grid.DeletedKeys[i].ToString()), ref bAssgInUsed);
+                        }
                     }
 
                     if (oResult.IsSuccess)
