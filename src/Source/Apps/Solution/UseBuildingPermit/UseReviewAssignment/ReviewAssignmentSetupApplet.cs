@@ -50,7 +50,7 @@ namespace Welririx.CDR.Use
 		/// </summary>
 		protected string SessionPopupSource 
 		{ 
-			get { return ((Welririx.Core.Context)VContext).InstanceId + "_SOURCE" ; }
+			get { return VContext.InstanceId + "_SOURCE" ; }
 		}
 
        	//used to setup basic defaults on form load
@@ -191,8 +191,8 @@ namespace Welririx.CDR.Use
 					// and need to look at the app type.
 					int lastIndex = nodeId.LastIndexOf("*");
 					// gets the right side of the substring, which contains the app type
-					int nRTKey = Converter.CastToInt(nodeId.Substring(lastIndex + 1));
-					this.SaveStateValue(m_ASSIGN_APTYPE_KEY, nRTKey);
+					int nAppTypeKey = Converter.CastToInt(nodeId.Substring(lastIndex + 1));
+					this.SaveStateValue(m_ASSIGN_APTYPE_KEY, nAppTypeKey);
 
 					int nRevKey = Converter.CastToInt(nodeId.Substring(searchIndex + 1, lastIndex - searchIndex - 1));
 					this.SaveStateValue(m_ASSIGN_REVIEWTYPE_KEY, nRevKey);
@@ -520,13 +520,13 @@ namespace Welririx.CDR.Use
 						// Get the app type, review type, and assignment group keys from the state...
 						int nAppTypeKey = (int)GetStateValue(m_ASSIGN_APTYPE_KEY);
 						int nRevKey = (int)GetStateValue(m_ASSIGN_REVIEWTYPE_KEY);
-						string sAssingmentGroup = (string)GetStateValue(m_ASSIGN_GROUP);
+						string sAssignmentGroup = (string)GetStateValue(m_ASSIGN_GROUP);
 
 						//get the assignment group key from the assignment group
 						IUseReviewAssignmentGroup useReviewAssignGrp = (IUseReviewAssignmentGroup) NewComponent("Welririx.CDR.Use.UseReviewAssignmentGroup", CurrentUser );
 						if (useReviewAssignGrp != null)
 						{
-							useReviewAssignGrp.AssignmentGroup = sAssingmentGroup;
+							useReviewAssignGrp.AssignmentGroup = sAssignmentGroup;
 
 							result = useReviewAssignGrp.Load();
 
@@ -596,8 +596,8 @@ namespace Welririx.CDR.Use
 
 			if (useAssignmentCol != null && state != null)
 			{
-				int nRVKey = 0;
 				int nAPKey = 0;
+				int nRVKey = 0;
 
 				string nodeId = state.ActionNodeId;
 
@@ -607,11 +607,11 @@ namespace Welririx.CDR.Use
 				//and need to look at the app type.
 				int lastIndex = nodeId.LastIndexOf("_");
 				//gets app type key of substring
-				nRVKey = Converter.CastToInt(nodeId.Substring(lastIndex + 1));
+				nAPKey = Converter.CastToInt(nodeId.Substring(lastIndex + 1));
 				//gets review type key
-				nAPKey = Converter.CastToInt(nodeId.Substring(5, searchIndex - 5));
+				nRVKey = Converter.CastToInt(nodeId.Substring(5, searchIndex - 5));
 				
-				useAssignmentCol.ReviewType = nAPKey;
+				useAssignmentCol.ReviewType = nRVKey;
 
 				result = useAssignmentCol.Load();
 
@@ -619,18 +619,18 @@ namespace Welririx.CDR.Use
 				{
 					if (useAssignmentCol.Count > 0)
 					{
-						this.SaveStateValue("GetAssignmentAppTypeKey", nRVKey);
-						this.SaveStateValue("GetAssignmentReviewTypeKey", nAPKey);
-						this.SaveStateValue("GetAssignmentGroup", "");
+						this.SaveStateValue(m_GET_APTYPE_KEY, nAPKey);
+						this.SaveStateValue(m_GET_REVIEWTYPE_KEY, nRVKey);
+						this.SaveStateValue(m_GET_GROUP, "");
 
-						this.SaveStateValue("CurrentPage", "HasReviewAssignments.aspx");
+						this.SaveStateValue(m_CURRENTPAGE, "HasReviewAssignments.aspx");
 						OpenModalWindow(PagePath + "/HasReviewAssignments.aspx", 400, 211, "Assignments Exist");
 					}
 					else
 					{
 						string childApplet = "Welririx.CDR.Use.GetAssignedReviewersApplet";
 						EventDelegate callBack = new EventDelegate(GetAssignedReviewersClosed);
-						object[] args	= new object[3] {nRVKey, nAPKey, GetAssignedReviewersApplet.DuplicateType.ALL };
+						object[] args	= new object[3] {nAPKey, nRVKey, GetAssignedReviewersApplet.DuplicateType.ALL };
 
 						result = CallChildApplet( childApplet, callBack, args );
 					}
@@ -656,15 +656,15 @@ namespace Welririx.CDR.Use
 				GetAssignedReviewersApplet.DuplicateType op = (GetAssignedReviewersApplet.DuplicateType)args[0];
 				if(op != GetAssignedReviewersApplet.DuplicateType.CANCEL)
 				{	
-					int nRevKey = (int)GetStateValue(m_GET_APTYPE_KEY);
-					int nAppKey = (int)GetStateValue(m_GET_REVIEWTYPE_KEY);
+					int nAppKey = (int)GetStateValue(m_GET_APTYPE_KEY);
+					int nRevKey = (int)GetStateValue(m_GET_REVIEWTYPE_KEY);
 					string sGroup = GetStateValue(m_GET_GROUP).ToString();
 
 					if(sGroup.Length == 0)
 					{
 						string childApplet = "Welririx.CDR.Use.GetAssignedReviewersApplet";
 						EventDelegate callBack = new EventDelegate(GetAssignedReviewersClosed);
-						object[] param	= new object[3] {nRevKey, nAppKey, op};		
+						object[] param	= new object[3] {nAppKey, nRevKey, op};		
 
 						result = CallChildApplet( childApplet, callBack, param );
 					}
@@ -672,7 +672,7 @@ namespace Welririx.CDR.Use
 					{
 						string childApplet = "Welririx.CDR.Use.GetAssignedReviewersApplet";
 						EventDelegate callBack = new EventDelegate(GetAssignedReviewersClosed);
-						object[] param	= new object[4] {nRevKey, nAppKey, sGroup, op};		
+						object[] param	= new object[4] {nAppKey, nRevKey, sGroup, op};		
 
 						result = CallChildApplet( childApplet, callBack, param );
 					}
@@ -683,19 +683,19 @@ namespace Welririx.CDR.Use
 
 		public Result OnHasAssignmentsReplaceClick()
 		{
-			this.SaveStateValue("CurrentPage", "ReviewAssignmentSetupTree.aspx");
+			this.SaveStateValue(m_CURRENTPAGE, "ReviewAssignmentSetupTree.aspx");
 			return CloseModalView("OnCloneTypeSelect", GetAssignedReviewersApplet.DuplicateType.REPLACE);
 		}
 
 		public Result OnHasAssignmentsAddClick()
 		{
-			this.SaveStateValue("CurrentPage", "ReviewAssignmentSetupTree.aspx");
+			this.SaveStateValue(m_CURRENTPAGE, "ReviewAssignmentSetupTree.aspx");
 			return CloseModalView("OnCloneTypeSelect", GetAssignedReviewersApplet.DuplicateType.CONCATENTATE);
 		}
 
 		public Result OnHasAssignmentsCancelClick()
 		{
-			this.SaveStateValue("CurrentPage", "ReviewAssignmentSetupTree.aspx");
+			this.SaveStateValue(m_CURRENTPAGE, "ReviewAssignmentSetupTree.aspx");
 			return CloseModalView("OnCloneTypeSelect", GetAssignedReviewersApplet.DuplicateType.CANCEL);
 		}
 
@@ -743,10 +743,10 @@ namespace Welririx.CDR.Use
 				{
 					if (useAssignmentCol.Count > 0)
 					{
-						this.SaveStateValue("GetAssignmentAppTypeKey", nAPKey);
-						this.SaveStateValue("GetAssignmentReviewTypeKey", nRVKey);
-						this.SaveStateValue("GetAssignmentGroup", assignmentGroup);
-						this.SaveStateValue("CurrentPage", "HasReviewAssignments.aspx");
+						this.SaveStateValue(m_GET_APTYPE_KEY, nAPKey);
+						this.SaveStateValue(m_GET_REVIEWTYPE_KEY, nRVKey);
+						this.SaveStateValue(m_GET_GROUP, assignmentGroup);
+						this.SaveStateValue(m_CURRENTPAGE, "HasReviewAssignments.aspx");
 						OpenModalWindow(PagePath + "/HasReviewAssignments.aspx", 400, 211, "Assignments Exist");
 					}
 					else
@@ -961,8 +961,7 @@ namespace Welririx.CDR.Use
 							// add a get assignments option on the node
 							if (CurrentUser.HasAccess(6536) && CurrentUser.HasAccess(6538))
 							{
-								MenuCommand menuAssignment = null;
-								menuAssignment = new MenuCommand("Get Assignments", "OnReviewTypeGetAssignments");
+								MenuCommand menuAssignment = new MenuCommand("Get Assignments", "OnReviewTypeGetAssignments");
 								treeNewNode.ContextMenu.Add(menuAssignment);
 							}
 							Page.AddCommand(new CmdAddTreeNode(m_APPTYPE_TREE_ID, sNodeId, treeNewNode, true));
@@ -1005,11 +1004,11 @@ namespace Welririx.CDR.Use
 									int index = sReviewTypeNodeId.IndexOf("_");
 									int lastIndex = sReviewTypeNodeId.LastIndexOf("_");
 									// gets review type key
-									string sAPKey = sReviewTypeNodeId.Substring(5, lastIndex - index - 1);
+									string sRVKey = sReviewTypeNodeId.Substring(5, lastIndex - index - 1);
 									// gets app type key
-									string sRVKey = sReviewTypeNodeId.Substring(lastIndex + 1);
+									string sAPKey = sReviewTypeNodeId.Substring(lastIndex + 1);
 
-									string sNodeRTKey = "AGRP*" + sGroup + "*" + sAPKey + "*" + sRVKey;
+									string sNodeRTKey = "AGRP*" + sGroup + "*" + sRVKey + "*" + sAPKey;
 
 									TreeNodeWeb treeNewNode = new TreeNodeWeb(sNodeRTKey, sGroup);
 									treeNewNode.IconUrl = m_AssignmentGroupImageFile;
@@ -1018,8 +1017,7 @@ namespace Welririx.CDR.Use
 									// add a get assignments option on the node
 									if (CurrentUser.HasAccess(6536) && CurrentUser.HasAccess(6538))
 									{
-										MenuCommand menuAssignment = null;
-										menuAssignment = new MenuCommand("Get Assignments", "OnGetAssignments");
+										MenuCommand menuAssignment = new MenuCommand("Get Assignments", "OnGetAssignments");
 										treeNewNode.ContextMenu.Add(menuAssignment);
 									}
 									Page.AddCommand(new CmdAddTreeNode(m_APPTYPE_TREE_ID, sReviewTypeNodeId, treeNewNode, true));
