@@ -73,7 +73,7 @@ namespace Welririx.CDR.Use
 		/// <summary>
 		/// Unique key for the Review Type
 		/// </summary>
-		private const string m_REVIEWTYPEKY = "ReviewTypeKey";
+		private const string m_REVIEWTYPEKEY = "ReviewTypeKey";
 
 		/// <summary>
 		/// Assignment group
@@ -106,12 +106,12 @@ namespace Welririx.CDR.Use
     private const string m_ReviewImageNoGoFile = "pageunavail";
 
     /// <summary>
-    /// The name of the image used for review assignment groups valid for selected applicaiton type and review type
+    /// The name of the image used for review assignment groups valid for selected application type and review type
     /// </summary>
     private const string m_AssignmentGroupImageGoFile = "page";
 
     /// <summary>
-    /// The name of the image used for review assignment groups not valid for selected applicaiton type or review type
+    /// The name of the image used for review assignment groups not valid for selected application type or review type
     /// </summary>
     private const string m_AssignmentGroupImageNoGoFile = "pageunavail";
 
@@ -157,7 +157,7 @@ namespace Welririx.CDR.Use
 			base.CleanUpStateSettings ();
 
 			this.ClearStateValue(m_APTYPEKEY);
-			this.ClearStateValue(m_REVIEWTYPEKY);
+			this.ClearStateValue(m_REVIEWTYPEKEY);
 			this.ClearStateValue(m_ASSIGNGROUP);
 
       this.ClearStateValue(m_SEL_REVIEWTYPEKEY);
@@ -182,7 +182,7 @@ namespace Welririx.CDR.Use
     public Result InitView(int nAPTypeKey, int nReviewTypeKey, DuplicateType dupType)
     { // InitView
       this.SaveStateValue(m_APTYPEKEY, nAPTypeKey);
-      this.SaveStateValue(m_REVIEWTYPEKY, nReviewTypeKey);
+      this.SaveStateValue(m_REVIEWTYPEKEY, nReviewTypeKey);
       this.SaveStateValue(m_ASSIGNGROUP,"");
       this.DuplicateAction = dupType;
       
@@ -201,7 +201,7 @@ namespace Welririx.CDR.Use
 		public Result InitView(int nAPTypeKey, int nReviewTypeKey, string sAssignmentGroup, DuplicateType dupType)
 		{ // InitView
 			this.SaveStateValue(m_APTYPEKEY, nAPTypeKey);
-			this.SaveStateValue(m_REVIEWTYPEKY, nReviewTypeKey);
+			this.SaveStateValue(m_REVIEWTYPEKEY, nReviewTypeKey);
 			this.SaveStateValue(m_ASSIGNGROUP, sAssignmentGroup);
 			this.DuplicateAction = dupType;
       
@@ -545,7 +545,7 @@ namespace Welririx.CDR.Use
 
                       string strReviewNodeId = "REVW_" + nReviewTypeKey.ToString() + "_" + nAppTypeKey.ToString();
 
-                      int nCurrReviewType = (int)this.GetStateValue(m_REVIEWTYPEKY);
+                      int nCurrReviewType = (int)this.GetStateValue(m_REVIEWTYPEKEY);
                       bool bSelectableReview = !bAllGroups && (nCurrReviewType != nReviewTypeKey);
 
                       if (bSelectableReview)
@@ -626,7 +626,7 @@ namespace Welririx.CDR.Use
                               int iPos1 = sReviewTypeNodeId.IndexOf("_");
                               int iPos2 = sReviewTypeNodeId.LastIndexOf("_");
 
-                              int nCurrReviewType = (int)this.GetStateValue(m_REVIEWTYPEKY);
+                              int nCurrReviewType = (int)this.GetStateValue(m_REVIEWTYPEKEY);
                               string strCurrGroup = this.GetStateValue(m_ASSIGNGROUP).ToString();
 
                               string strReviewKey = sReviewTypeNodeId.Substring(5, iPos2 - iPos1 - 1);
@@ -746,7 +746,7 @@ namespace Welririx.CDR.Use
                         if (objUseReviewAssignmentColl != null && objUseReviewAssignmentGroup != null && objUseReviewAssignmentSelect != null)
                         {//if
 
-                            int nReviewType = (int)this.GetStateValue(m_REVIEWTYPEKY);
+                            int nReviewType = (int)this.GetStateValue(m_REVIEWTYPEKEY);
                             int nSelReviewType = 0;
                             string strGroup = this.GetStateValue(m_ASSIGNGROUP).ToString();
                             string strSelGroup = "";
@@ -908,7 +908,6 @@ namespace Welririx.CDR.Use
                 { // if
                     int iPos1 = actionNodeId.Substring(5).IndexOf("_") + 5;
                     int iPos2 = actionNodeId.LastIndexOf("_");
-                    int nKey = Welririx.Core.Converter.CastToInt(actionNodeId.Substring(iPos2 + 1));
                     int nReviewTypeKey = 0;
                     string strAssignmentGroup = "";
 

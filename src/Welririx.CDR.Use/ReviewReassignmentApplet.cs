@@ -115,7 +115,7 @@ namespace Welririx.CDR.Use
 				{
 					string sColName = "";
 					string sTypeKey = "";
-					string sGroupKey = "";
+					string sGroup = "";
 					string keyTemp = "";
 					ArrayList saKeyArray = new ArrayList();
 
@@ -130,11 +130,11 @@ namespace Welririx.CDR.Use
 									sTypeKey = cell.Value.ToString();
 									break;
 								case "Assignment Group":
-									sGroupKey = cell.Value.ToString();
+									sGroup = cell.Value.ToString();
 									break;
 							}
 						}
-						keyTemp = sTypeKey + "|-|" + sGroupKey;
+						keyTemp = sTypeKey + "|-|" + sGroup;
 						// Check if the selected rows are assigned to the same type in the same group
 						if (saKeyArray.Contains(keyTemp))
 						{
@@ -241,10 +241,10 @@ namespace Welririx.CDR.Use
 
 				if (state != null)
 				{
-					ArrayList alListt = new ArrayList();
+					ArrayList alList = new ArrayList();
 					foreach( GridState.GridRow row in state.SelectedRows )
 					{
-						alListt.Add(Converter.CastToInt( row.Cells[0].Value.ToString() ));
+						alList.Add(Converter.CastToInt( row.Cells[0].Value.ToString() ));
 						if (result.HasFailed)
 							break;
 					}
@@ -259,13 +259,13 @@ namespace Welririx.CDR.Use
 								case "Reviewer":
 								{
 									string sReviewer = objParams[0].ToString();
-									result = assignObj.ReassignReviewer(alListt, sReviewer);
+									result = assignObj.ReassignReviewer(alList, sReviewer);
 									break;
 								}
 								case "Assignment Area":
 								{
 									string sAssignArea = objParams[0].ToString();
-									result = assignObj.ReassignArea(alListt, sAssignArea);
+									result = assignObj.ReassignArea(alList, sAssignArea);
 									break;
 								}
 								default :
@@ -348,36 +348,36 @@ namespace Welririx.CDR.Use
 				String sAssignArea = (String)GetControlValue("ebAssignmentArea");
 				SaveStateValue("UpdateType", "Assignment Area");
 
-				bool bFlag = false;
+				bool bExists = false;
 				IUseReviewAssignment assignObj = (IUseReviewAssignment)NewComponent("Welririx.CDR.Use.UseReviewAssignment", CurrentUser);
 		
 				if (assignObj != null)
 				{
 					string sTemp    = "";
 					int i_Index     = 0;
-					int i_AppTypeKey = 0;
-					string sKeyCode = "";
+					int i_ReviewTypeKey = 0;
+					string sAssignmentGroup = "";
 					ArrayList alListTemp = (ArrayList)GetStateValue("AssignmentArray");
 					for (int i=0; i < alListTemp.Count; i++)
 					{
 						sTemp = alListTemp[i].ToString();
 						i_Index = sTemp.IndexOf("|-|");
-						i_AppTypeKey = Converter.CastToInt(sTemp.Substring(0,i_Index));
-						sKeyCode = sTemp.Substring(i_Index+3);
-						result = assignObj.CheckAssignmentArea(i_AppTypeKey, 0, sKeyCode, sAssignArea, ref bFlag);
+						i_ReviewTypeKey = Converter.CastToInt(sTemp.Substring(0,i_Index));
+						sAssignmentGroup = sTemp.Substring(i_Index+3);
+						result = assignObj.CheckAssignmentArea(i_ReviewTypeKey, 0, sAssignmentGroup, sAssignArea, ref bExists);
 						if (result.IsSuccess)
 						{
-							if (bFlag)
+							if (bExists)
 								break;
 						}
 						else
 							break;
 					}
-					if (result.IsSuccess && !bFlag)
+					if (result.IsSuccess && !bExists)
 					{
 						result = CloseModalView("UpdateReviewAssignment", sAssignArea);  
 					}
-					else if (bFlag)
+					else if (bExists)
 					{
 						String sMsg = "The assignment area has been assigned to another record.";
                         OpenMessageBox(sMsg);
@@ -410,7 +410,6 @@ namespace Welririx.CDR.Use
 				GridState state = info[0] as GridState;
 				const string codeBind="ReviewType.Code";
 				if (state.SelectedKey != null
-					&& codeBind != null
 					&& state.SelectedRows.Count > 0)
 				{
 					int idx = 0;

@@ -175,7 +175,8 @@ namespace Welririx.CDR.Use
                     {
                         if (bExists)
                         {
-                            SetValidationMessage(GetGridName("gdAssignmentGroup") + "!gcGroup", LoadLocalString("DuplicateAssignmentGroup"));                        }
+                            SetValidationMessage(GetGridName("gdAssignmentGroup") + "!gcGroup", LoadLocalString("DuplicateAssignmentGroup"));
+                        }
                         else
                         {
                             oResult = base.AddGridRows(grid);
