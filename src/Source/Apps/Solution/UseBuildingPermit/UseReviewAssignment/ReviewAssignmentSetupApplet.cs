@@ -204,8 +204,8 @@ namespace Welririx.CDR.Use
 					result = LoadAssignmentCollection();
 					if (result.IsSuccess)
 					{
-						CmdSwapView cmdodv;
-						SwapView("uccTypes", PagePath + "/ReviewAssignmentSetupGrid.ascx", out cmdodv);
+						CmdSwapView cmdSwapView;
+						SwapView("uccTypes", PagePath + "/ReviewAssignmentSetupGrid.ascx", out cmdSwapView);
 					}
 					else
 					{
@@ -1008,9 +1008,9 @@ namespace Welririx.CDR.Use
 									// gets app type key
 									string sAPKey = sReviewTypeNodeId.Substring(lastIndex + 1);
 
-									string sNodeRTKey = "AGRP*" + sGroup + "*" + sRVKey + "*" + sAPKey;
+									string sNodeGroupKey = "AGRP*" + sGroup + "*" + sRVKey + "*" + sAPKey;
 
-									TreeNodeWeb treeNewNode = new TreeNodeWeb(sNodeRTKey, sGroup);
+									TreeNodeWeb treeNewNode = new TreeNodeWeb(sNodeGroupKey, sGroup);
 									treeNewNode.IconUrl = m_AssignmentGroupImageFile;
 
 									//If the user can read and write Review Assignments
@@ -1021,7 +1021,7 @@ namespace Welririx.CDR.Use
 										treeNewNode.ContextMenu.Add(menuAssignment);
 									}
 									Page.AddCommand(new CmdAddTreeNode(m_APPTYPE_TREE_ID, sReviewTypeNodeId, treeNewNode, true));
-									Page.AddCommand(new CmdNoMoreTreeNodes(m_APPTYPE_TREE_ID, sNodeRTKey));
+									Page.AddCommand(new CmdNoMoreTreeNodes(m_APPTYPE_TREE_ID, sNodeGroupKey));
 								}
 							}
 						}
