@@ -156,19 +156,16 @@ namespace Welririx.CDR.Use
                 string sGroup = "";
 
                 IEnumerator oEnum = grid.AddedRows.GetEnumerator();
-                oEnum.MoveNext();
-                GridState.GridRow oRow = (GridState.GridRow)oEnum.Current;
-                sGroup = oRow.Cells["gcGroup"].Value.ToString();
 
                 IUseReviewAssignmentGroup oAssignmentGroup = (IUseReviewAssignmentGroup)NewComponent(m_Moniker_AssignmentGroup, CurrentUser);
 
                 if (oAssignmentGroup != null)
                 {
-                    oResult = oAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
                     // The base add saves every added row, so each one is checked
                     while (oResult.IsSuccess && !bExists && oEnum.MoveNext())
                     {
-                        sGroup = ((GridState.GridRow)oEnum.Current).Cells["gcGroup"].Value.ToString();
+                        GridState.GridRow oRow = (GridState.GridRow)oEnum.Current;
+                        sGroup = oRow.Cells["gcGroup"].Value.ToString();
                         oResult = oAssignmentGroup.CheckAssignmentGroupExist(sGroup, ref bExists);
                     }
                     if (oResult.IsSuccess)
